@@ -1,0 +1,6 @@
+namespace BTCPayServer.Plugins.Branta.Views;
+
+public enum BrantaNavPages
+{
+    Index
+}

@@ -1,0 +1,2 @@
+// Stand-in for the host web server.
+WebApplication.CreateBuilder(args).Build().Run();
