@@ -1,0 +1,65 @@
+using Microsoft.AspNetCore.Mvc.Testing;
+using Xunit;
+
+namespace BTCPayServer.Plugins.Branta.Tests;
+
+public class EditBrantaTests : IDisposable
+{
+    private readonly WebApplicationFactory<Program> _host;
+    private readonly HttpClient _client;
+
+    public EditBrantaTests()
+    {
+        Environment.SetEnvironmentVariable("DEBUG_PLUGINS", Path.Combine(AppContext.BaseDirectory, "BTCPayServer.Plugins.Branta.dll"));
+        _host = new WebApplicationFactory<Program>();
+        _client = _host.CreateClient();
+    }
+
+    public void Dispose()
+    {
+        _client.Dispose();
+        _host.Dispose();
+    }
+
+    private async Task<string> Post(string command, params string[] fields)
+    {
+        var form = fields.Select(field => field.Split('=', 2)).Select(pair => KeyValuePair.Create(pair[0], pair[1]))
+            .Append(KeyValuePair.Create("command", command));
+        var response = await _client.PostAsync("/plugins/branta", new FormUrlEncodedContent(form));
+        return await response.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
+    }
+
+    [Fact]
+    public async Task OpensWithNothingSaved()
+    {
+        var page = await _client.GetStringAsync("/plugins/branta");
+
+        Assert.Contains("Valid Production API Key is required", page);
+        Assert.Contains("Branta must be enabled", page);
+        Assert.Contains(">1 Week</option>", page);
+        Assert.DoesNotContain("Heads Up", page);
+    }
+
+    [Fact]
+    public async Task SavesTheFormAndShowsItAgain()
+    {
+        string[] fields = ["Settings.BrantaEnabled=true", "Settings.StagingEnabled=true", "Settings.ShowVerifyLink=true", "Settings.TTL=2"];
+
+        var page = await Post("Other", fields);
+        Assert.DoesNotContain("Branta settings saved.", page);
+        Assert.Contains("Branta must be enabled", page);
+
+        page = await Post("BrantaSaveSettings", fields);
+        Assert.Contains("Branta settings saved.", page);
+
+        page = await _client.GetStringAsync("/plugins/branta");
+        Assert.DoesNotContain("Branta settings saved.", page);
+        Assert.DoesNotContain("Branta must be enabled", page);
+        Assert.Contains("Heads Up", page);
+        Assert.Contains("Valid Staging API Key is required", page);
+        Assert.Contains("<option selected=\"selected\" value=\"2\">1 Month</option>", page);
+        Assert.Matches("checked=\"checked\"[^>]*Settings_ShowVerifyLink", page);
+        Assert.DoesNotMatch("checked=\"checked\"[^>]*Settings_PostDescriptionEnabled", page);
+    }
+
+}
