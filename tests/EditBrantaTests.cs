@@ -1,3 +1,5 @@
+extern alias BrantaServer;
+using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Xunit;
 
@@ -62,4 +64,20 @@ public class EditBrantaTests : IDisposable
         Assert.DoesNotMatch("checked=\"checked\"[^>]*Settings_PostDescriptionEnabled", page);
     }
 
+    [Fact]
+    public async Task MarksTheApiKeysTheBrantaServerRejects()
+    {
+        Environment.SetEnvironmentVariable("BRANTA_API_KEYS", "production-key");
+        using var server = new WebApplicationFactory<BrantaServer::Program>();
+        server.UseKestrel(0);
+        server.StartServer();
+        var url = server.ClientOptions.BaseAddress.ToString();
+        Environment.SetEnvironmentVariable("BRANTA_PRODUCTION_URL", url);
+        Environment.SetEnvironmentVariable("BRANTA_STAGING_URL", url);
+
+        var page = await Post("BrantaSaveSettings", "Settings.ProductionApiKey=production-key", "Settings.StagingApiKey=staging-key");
+
+        Assert.Single(Regex.Matches(page, "API Key is invalid"));
+        Assert.Contains("<span class=\"text-danger\" style=\"margin-bottom: 3px;\">", page);
+    }
 }
