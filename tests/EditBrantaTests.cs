@@ -1,4 +1,7 @@
 extern alias BrantaServer;
+using System.Net;
+using System.Net.Http.Headers;
+using System.Text;
 using System.Text.RegularExpressions;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Xunit;
@@ -13,8 +16,11 @@ public class EditBrantaTests : IDisposable
     public EditBrantaTests()
     {
         Environment.SetEnvironmentVariable("DEBUG_PLUGINS", Path.Combine(AppContext.BaseDirectory, "BTCPayServer.Plugins.Branta.dll"));
+        Environment.SetEnvironmentVariable("ADMIN_USER", "admin");
+        Environment.SetEnvironmentVariable("ADMIN_PASSWORD", "admin-password");
         _host = new WebApplicationFactory<Program>();
-        _client = _host.CreateClient();
+        _client = _host.CreateClient(new WebApplicationFactoryClientOptions { AllowAutoRedirect = false });
+        _client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("admin:admin-password")));
     }
 
     public void Dispose()
@@ -28,7 +34,8 @@ public class EditBrantaTests : IDisposable
         var form = fields.Select(field => field.Split('=', 2)).Select(pair => KeyValuePair.Create(pair[0], pair[1]))
             .Append(KeyValuePair.Create("command", command));
         var response = await _client.PostAsync("/plugins/branta", new FormUrlEncodedContent(form));
-        return await response.EnsureSuccessStatusCode().Content.ReadAsStringAsync();
+        Assert.Equal(HttpStatusCode.Redirect, response.StatusCode);
+        return await _client.GetStringAsync(response.Headers.Location);
     }
 
     [Fact]
@@ -62,6 +69,19 @@ public class EditBrantaTests : IDisposable
         Assert.Contains("<option selected=\"selected\" value=\"2\">1 Month</option>", page);
         Assert.Matches("checked=\"checked\"[^>]*Settings_ShowVerifyLink", page);
         Assert.DoesNotMatch("checked=\"checked\"[^>]*Settings_PostDescriptionEnabled", page);
+    }
+
+    [Fact]
+    public async Task TurnsAwayAnyoneNotSignedInAsTheAdmin()
+    {
+        using var visitor = _host.CreateClient();
+        var form = new FormUrlEncodedContent([KeyValuePair.Create("Settings.BrantaEnabled", "true"), KeyValuePair.Create("command", "BrantaSaveSettings")]);
+        Assert.Equal(HttpStatusCode.Unauthorized, (await visitor.PostAsync("/plugins/branta", form)).StatusCode);
+        Assert.Equal(HttpStatusCode.Unauthorized, (await visitor.GetAsync("/plugins/branta")).StatusCode);
+        visitor.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes("admin:wrong")));
+        Assert.Equal(HttpStatusCode.Unauthorized, (await visitor.GetAsync("/plugins/branta")).StatusCode);
+
+        Assert.Contains("Branta must be enabled", await _client.GetStringAsync("/plugins/branta"));
     }
 
     [Fact]

@@ -1,10 +1,13 @@
 using BTCPayServer.Abstractions.Contracts;
+using BTCPayServer.Client;
 using BTCPayServer.Plugins.Branta.Models;
+using Microsoft.AspNetCore.Authorization;
 using Microsoft.AspNetCore.Mvc;
 
 namespace BTCPayServer.Plugins.Branta.Controllers;
 
 [Route("plugins/branta")]
+[Authorize(Policy = Policies.CanModifyServerSettings)]
 public class BrantaController(ISettingsRepository settingsRepository) : Controller
 {
     [HttpGet]

@@ -26,3 +26,11 @@ namespace BTCPayServer.Abstractions.Contracts
         Task UpdateSetting<T>(T obj);
     }
 }
+
+namespace BTCPayServer.Client
+{
+    public static class Policies
+    {
+        public const string CanModifyServerSettings = "CanModifyServerSettings";
+    }
+}

@@ -1,11 +1,32 @@
 // Stand-in for the host web server: it loads the plug-ins named in DEBUG_PLUGINS and serves their pages.
 using System.Collections.Concurrent;
 using System.Reflection;
+using System.Security.Claims;
 using System.Text.Json;
 using BTCPayServer.Abstractions.Contracts;
+using BTCPayServer.Client;
+using idunno.Authentication.Basic;
 
 var builder = WebApplication.CreateBuilder(args);
 var mvc = builder.Services.AddControllersWithViews();
+// Sign-in stand-in: the one account, the server admin's, is ADMIN_USER with ADMIN_PASSWORD, sent by HTTP Basic.
+builder.Services.AddAuthentication(BasicAuthenticationDefaults.AuthenticationScheme).AddBasic(options =>
+{
+    options.AllowInsecureProtocol = true;
+    options.Events = new BasicAuthenticationEvents
+    {
+        OnValidateCredentials = context =>
+        {
+            if (context.Username == builder.Configuration["ADMIN_USER"] && context.Password == builder.Configuration["ADMIN_PASSWORD"])
+            {
+                context.Principal = new ClaimsPrincipal(new ClaimsIdentity([new Claim(ClaimTypes.Name, context.Username)], context.Scheme.Name));
+                context.Success();
+            }
+            return Task.CompletedTask;
+        }
+    };
+});
+builder.Services.AddAuthorization(options => options.AddPolicy(Policies.CanModifyServerSettings, policy => policy.RequireAuthenticatedUser()));
 builder.Services.AddSingleton<ISettingsRepository, InMemorySettingsRepository>();
 foreach (var path in (builder.Configuration["DEBUG_PLUGINS"] ?? "").Split(';', StringSplitOptions.RemoveEmptyEntries))
 {
@@ -17,6 +38,8 @@ foreach (var path in (builder.Configuration["DEBUG_PLUGINS"] ?? "").Split(';', S
 
 var app = builder.Build();
 app.UseStaticFiles();
+app.UseAuthentication();
+app.UseAuthorization();
 app.MapControllers();
 app.Run();
 
